@@ -16,7 +16,7 @@ public class ButtonScript : MonoBehaviour {
 	public static AsyncOperation operation;
 	// Use this for initialization
 	void Start () {
-	
+		clicked = false;
 	}
 	
 	// Update is called once per frame

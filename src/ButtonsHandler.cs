@@ -28,7 +28,7 @@ public class ButtonsHandler : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		
 		AdmobAd.Instance().HideBannerAd();
-		Application.LoadLevel("MainMenu");
+		ButtonScript.operation = Application.LoadLevelAsync("MainMenu");
 		ButtonScript.operation.allowSceneActivation = true;
 	}
 	

@@ -1092,6 +1092,8 @@ public class GameController : MonoBehaviour
 			int completedLevel = PlayerPrefs.GetInt("LevelCompleteIndex", 0);
 
 			int temp = selectedLevel + 1;
+			SubmitAchievement(temp);
+			IncreaseBombCount(temp);
 
 			if (temp == 150)
 			{

@@ -30,6 +30,7 @@ public class ScrollViewScript : MonoBehaviour
 
 	void Start()
 	{
+		InitializeScroll();
 	}
 
 	void Update( )

@@ -16,6 +16,7 @@ public class StartSceneScript : MonoBehaviour
 			splashScreen.transform.localScale=new Vector3(splashScreen.transform.localScale.x*(Camera.main.aspect/.5625f),splashScreen.transform.localScale.y*(Camera.main.aspect/.5625f),splashScreen.transform.localScale.z);
 			StartCoroutine (ShowCompanyLogo ());
 			Localization.language = Application.systemLanguage.ToString();
+			SDKAPiManager.manager.CheckConfig();
 			
 	}
 	

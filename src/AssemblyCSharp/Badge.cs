@@ -1,0 +1,9 @@
+namespace AssemblyCSharp
+{
+	public enum Badge
+	{
+		Green,
+		Yellow,
+		Purple
+	}
+}

@@ -1,0 +1,9 @@
+/// the banner size asked of the ad service, sent as an int
+public enum ImageFactor
+{
+    OneTwo,
+    OneOne,
+    FourThree,
+    TowFive,
+    FourFive
+}
