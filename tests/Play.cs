@@ -96,6 +96,7 @@ public class Play : IDisposable
 	public void Dispose()
 	{
 		host.Dispose();
-		Directory.Delete(data, true);
+		if (Directory.Exists(data))
+			Directory.Delete(data, true);
 	}
 }
