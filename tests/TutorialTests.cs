@@ -23,7 +23,9 @@ public class TutorialTests
 		{
 			play.OpenLevel(1);
 			Assert.Equal("CONNECT SAME DOTS VERTICALLY!", Play.Label("TutorialMessage"));
-			Assert.True(Play.Shown("Hand"));
+			UnityEngine.Vector3 hand = Play.Find("Hand").transform.position;
+			play.host.Wait(0.2f);
+			Assert.NotEqual(hand, Play.Find("Hand").transform.position);
 			AssertBlocked(play, true);
 			Assert.False(play.host.Click("Back"));
 
