@@ -90,15 +90,6 @@ namespace UnityEngine
 		{
 			return false;
 		}
-
-		protected float Scale
-		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				return Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
-			}
-		}
 	}
 
 	public class CircleCollider2D : Collider2D
@@ -108,9 +99,9 @@ namespace UnityEngine
 		public override bool OverlapPoint(Vector2 point)
 		{
 			Vector3 center = transform.position;
-			float dx = point.x - center.x;
-			float dy = point.y - center.y;
-			return dx * dx + dy * dy <= radius * Scale * radius * Scale;
+			Vector3 scale = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
+			return (point.x - center.x) * (point.x - center.x) + (point.y - center.y) * (point.y - center.y) <= r * r;
 		}
 	}
 
