@@ -258,7 +258,7 @@ public static class Extension
     {
         if (Application.systemLanguage == SystemLanguage.Russian)
         {
-            (label).trueTypeFont = new Font("Molot");
+            (label).trueTypeFont = Resources.Load("Molot", typeof(Font)) as Font;
         }
     }
 }

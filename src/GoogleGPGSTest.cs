@@ -6,8 +6,12 @@ public class GoogleGPGSTest : MonoBehaviour {
 	public string achievementIdToBeUnlocked = "achievement_id_to_be_unlocked";
 	public string achievementIdToBeIncremented = "achievement_id_to_be_incremented";
 	
-	private float _buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3;
+	private float _buttonWidth;
 	private float _buttonHeight = 60;
+	
+	void Start () {
+		_buttonWidth = (Mathf.Min(Screen.height, Screen.width) - 40) / 3;
+	}
 	
 	void OnGUI () {
 		// First row, login, load leaderboard metadata

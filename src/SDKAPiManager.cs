@@ -182,6 +182,7 @@ public class SDKAPiManager : MonoBehaviour
     {
         GetBannerRequest -= GetBannersLink;
         nextBannerIndex = 0;
+        bannersURLs.Clear();
         foreach (var config in manager.appConfig.banners)
         {
             if (config.AppType == (int)TypeOfApp.Native)
@@ -194,7 +195,8 @@ public class SDKAPiManager : MonoBehaviour
                 form["ImageSize"] = CalculateFactor();
                 form["Orientation"] = (int)orientation;
 
-                HttpRequestHelper(form, url, GetBannerLinkResponse);
+                bannersURLs.Add(null);
+                HttpRequestHelper(form, url, GetBannerLinkResponse, bannersURLs.Count - 1);
             }
         }
     }
@@ -202,9 +204,9 @@ public class SDKAPiManager : MonoBehaviour
     private void GetBanner()
     {
         GetBannerRequest -= GetBanner;
-        foreach (var bannerUrl in bannersURLs)
+        for (int i = 0; i < bannersURLs.Count; i++)
         {
-            HttpRequestHelper(bannerUrl, GetBannerResponse, false);
+            HttpRequestHelper(bannersURLs[i], GetBannerResponse, false, i);
         }
         manager.wentToCheck = false;
     }
@@ -315,7 +317,7 @@ public class SDKAPiManager : MonoBehaviour
                 collider.size = new Vector2(adsCamera.orthographicSize * 2 * adsCamera.aspect,
                                             adsCamera.orthographicSize * 2 - 2 * closeSprite.renderer.bounds.size.y);
 
-                closeIcone.transform.position = new Vector3(-(adsCamera.orthographicSize * Camera.main.aspect) + closeSprite.renderer.bounds.size.x / 2,
+                closeIcone.transform.position = new Vector3(-(adsCamera.orthographicSize * adsCamera.aspect) + closeSprite.renderer.bounds.size.x / 2,
                                                             adsCamera.orthographicSize - closeSprite.renderer.bounds.size.y / 2, 1);
 
                 nextAdIndex++;
@@ -334,7 +336,8 @@ public class SDKAPiManager : MonoBehaviour
     {
         for (int i = nextAdIndex; i < manager.appConfig.banners.Count; i++)
         {
-            if (manager.appConfig.banners[i].ApplicationId != manager.appConfig.banners[nextAdIndex].ApplicationId)
+            if (manager.appConfig.banners[i].ApplicationId != manager.appConfig.banners[nextAdIndex].ApplicationId
+                && !AdListener.Instance().CheckIfAppInstalled(manager.appConfig.banners[i].UrlSchema))
             {
                 return i;
             }
@@ -342,7 +345,8 @@ public class SDKAPiManager : MonoBehaviour
 
         for (int i = 0; i < manager.appConfig.banners.Count; i++)
         {
-            if (manager.appConfig.banners[i].ApplicationId != manager.appConfig.banners[nextAdIndex].ApplicationId)
+            if (manager.appConfig.banners[i].ApplicationId != manager.appConfig.banners[nextAdIndex].ApplicationId
+                && !AdListener.Instance().CheckIfAppInstalled(manager.appConfig.banners[i].UrlSchema))
             {
                 return i;
             }
@@ -352,7 +356,7 @@ public class SDKAPiManager : MonoBehaviour
         return -1;
     }
 
-    private IEnumerator GetServiceResponse(WWW www, HttpResponseHandler callback, bool parseJson = true)
+    private IEnumerator GetServiceResponse(WWW www, HttpResponseHandler callback, bool parseJson = true, int bannerIndex = 0)
     {
         yield return www;
 
@@ -360,6 +364,7 @@ public class SDKAPiManager : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("WWW Error: " + www.error);
+            manager.wentToCheck = false;
         }
         else
         {
@@ -380,6 +385,8 @@ public class SDKAPiManager : MonoBehaviour
                 result = texture;
             }
 
+            // the banner that this request was for, whatever order the responses come in
+            nextBannerIndex = bannerIndex;
             HttpResponse(result);
         }
     }
@@ -414,8 +421,6 @@ public class SDKAPiManager : MonoBehaviour
         {
             Debug.Log("Banner path outside of banner folder: " + nativeBanner.BannerName);
         }
-
-        nextBannerIndex++;
     }
 
     private void GetBannerLinkResponse(System.Object sender)
@@ -427,14 +432,14 @@ public class SDKAPiManager : MonoBehaviour
             switch (item.Key.ToString())
             {
                 case "Url":
-                    bannersURLs.Add(item.Value.ToString());
+                    bannersURLs[nextBannerIndex] = item.Value.ToString();
                     break;
                 default:
                     break;
             }
         }
 
-        if (manager.appConfig.banners.Where(x => x.AppType == (int)TypeOfApp.Native).Count() == bannersURLs.Count)
+        if (!bannersURLs.Contains(null))
         {
             GetBannerRequest += GetBanner;
             GetBannerRequest();
@@ -524,7 +529,7 @@ public class SDKAPiManager : MonoBehaviour
     }
 
     // create Http request with hashtable body
-    private void HttpRequestHelper(Hashtable formBody, string url, HttpResponseHandler callback)
+    private void HttpRequestHelper(Hashtable formBody, string url, HttpResponseHandler callback, int bannerIndex = 0)
     {
         var form = new WWWForm();
         var _headers = form.headers;
@@ -536,14 +541,14 @@ public class SDKAPiManager : MonoBehaviour
         WWW www = new WWW(url, body, _headers);
 
 
-        StartCoroutine(GetServiceResponse(www, callback));
+        StartCoroutine(GetServiceResponse(www, callback, true, bannerIndex));
     }
 
-    private void HttpRequestHelper(string url, HttpResponseHandler callback, bool convertFromJson)
+    private void HttpRequestHelper(string url, HttpResponseHandler callback, bool convertFromJson, int bannerIndex)
     {
         url = Uri.EscapeUriString(url);
         var www = new WWW(url);
-        StartCoroutine(GetServiceResponse(www, callback, convertFromJson));
+        StartCoroutine(GetServiceResponse(www, callback, convertFromJson, bannerIndex));
     }
 
     private string GetDeviceLanguageCode()

@@ -85,15 +85,15 @@ public class ScrollViewScript : MonoBehaviour
 		{
 			points = new float[ screens ];
 			// Snap points span 0..1. For example, 5 screens give a step of 0.25 and points 0,
-			// 0.25, 0.5, 0.75 and 1.
-			stepSize = 1f / ( screens - 1 );
+			// 0.25, 0.5, 0.75 and 1; one screen has its one point at 0.
+			stepSize = screens > 1 ? 1f / ( screens - 1 ) : 0;
 		
 			for ( int i = 0; i < screens; i++ ) 
 				points[ i ] = i * stepSize;
 		
 		}
 		else
-			points[0] = 0;
+			points = new float[] { 0 };
 	}
 	
 	public void ScrollToPage( int pageIndex, bool openState = false)
@@ -123,8 +123,8 @@ public class ScrollViewScript : MonoBehaviour
 		
 		if ( scroll.vertical && snapInV )
 		{
-			targetH = points[ currentPageIndex ];
-			LerpH = true;
+			targetV = points[ currentPageIndex ];
+			LerpV = true;
 		}
 		
 		
@@ -143,13 +143,13 @@ public class ScrollViewScript : MonoBehaviour
 	/// <summary>
 	/// A drag inside the flick window that moved more than 1/20 of a page step goes one page in the
 	/// drag direction. With 5 pages that threshold is 0.25 / 20 = 0.0125. Otherwise the nearest
-	/// point wins. Reading points[1] requires at least two screens.
+	/// point wins.
 	/// </summary>
 	private int FindNearest( float f, float[] array )
 	{
 		float distance = Mathf.Infinity;
 		float sensitivity = (lastDragedX< f ) ? 2f : .5f;
-		if(timer>0 && Mathf.Abs(lastDragedX - startDrafedX) >  points[1]/20){	
+		if(timer>0 && Mathf.Abs(lastDragedX - startDrafedX) >  stepSize/20){	
 			if(lastDragedX<f &&  (currentPageIndex+1) < points.Length ){
 				return currentPageIndex+1;
 			}else if (lastDragedX>f && (currentPageIndex-1)>=0){

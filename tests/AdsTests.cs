@@ -46,6 +46,23 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void AFailedConfigCheckLetsTheNextCheckFetchTheConfig()
+	{
+		using (Play play = new Play())
+		{
+			SDKAPiManager ads = Play.Find("SDKAPiManager").GetComponent<SDKAPiManager>();
+			ads.checkForUpdateUrl = "/Missing";
+			play.host.Wait(0.2f);
+			Assert.False(File.Exists(Path.Combine(play.data, "AdsBanner", "config.dat")));
+
+			ads.checkForUpdateUrl = "/CheckForUpdateFormPost";
+			play.host.Scene("Splash");
+			play.host.Wait(0.2f);
+			Assert.True(File.Exists(Path.Combine(play.data, "AdsBanner", "TileRacer.png")));
+		}
+	}
+
+	[Fact]
 	public void ANativeBannerShowsAfterLevelElevenAndClosesOrOpensItsStorePage()
 	{
 		using (Play play = new Play())

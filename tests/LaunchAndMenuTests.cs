@@ -92,6 +92,35 @@ public class LaunchAndMenuTests
 	}
 
 	[Fact]
+	public void AVerticalScrollSnapsVerticallyAndOneScreenKeepsItsOnePoint()
+	{
+		using (Play play = new Play())
+		{
+			ScrollViewScript scroll = Menu(play);
+			ScrollRect rect = scroll.GetComponent<ScrollRect>();
+			rect.horizontal = false;
+			rect.vertical = true;
+			scroll.ScrollToPage(2);
+			play.host.Wait(15);
+			Assert.Equal(0.4f, rect.verticalNormalizedPosition, 3);
+			Assert.Equal(0f, rect.horizontalNormalizedPosition);
+
+			rect.horizontal = true;
+			rect.vertical = false;
+			scroll.screens = 1;
+			scroll.InitializeScroll();
+			for (int frame = 0; frame < 12; frame++)
+				scroll.OnDrag();
+			scroll.DragEnd();
+			play.host.Wait(1);
+			Assert.Equal(0f, rect.horizontalNormalizedPosition);
+			scroll.OnDrag();
+			scroll.DragEnd();
+			Assert.Equal(0, scroll.currentPageIndex);
+		}
+	}
+
+	[Fact]
 	public void ALevelClickOpensTheGameOnThatLevelAndHidesTheBanner()
 	{
 		using (Play play = new Play())

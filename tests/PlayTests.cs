@@ -52,6 +52,17 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void EachDotColourIsWithinUnitysRange()
+	{
+		for (int index = 0; index <= 5; index++)
+		{
+			Color colour = Circle.GetColor(index);
+			Assert.All(new[] { colour.r, colour.g, colour.b, colour.a }, part => Assert.InRange(part, 0f, 1f));
+		}
+		Assert.Equal(244 / 255f, Circle.GetColor(0).b);
+	}
+
+	[Fact]
 	public void DragsOverOtherColoursDiagonallyOrOnOneDotScoreNothing()
 	{
 		using (Play play = Level(3))

@@ -22,22 +22,22 @@ namespace AssemblyCSharp
 			{
 				//B
 				case 0:
-					return new Color(20, 111, 244, 0.8f);
+					return new Color(20 / 255f, 111 / 255f, 244 / 255f, 0.8f);
 				//G
 				case 1:
-					return new Color(42, 141 , 7, 0.8f);
+					return new Color(42 / 255f, 141 / 255f, 7 / 255f, 0.8f);
 				//P
 				case 2:
-					return new Color(132, 0 , 164, 0.8f);
+					return new Color(132 / 255f, 0 / 255f, 164 / 255f, 0.8f);
 				//O
 				case 3:
-					return new Color(255, 78, 0 , 0.8f);
+					return new Color(255 / 255f, 78 / 255f, 0 / 255f, 0.8f);
 				//Y
 				case 4:
-					return new Color(235, 232 , 8, 0.8f);
+					return new Color(235 / 255f, 232 / 255f, 8 / 255f, 0.8f);
 			    //Default Red
 			    default:
-				    return new Color(255, 0 , 0, 0.8f);
+				    return new Color(255 / 255f, 0 / 255f, 0 / 255f, 0.8f);
 			}
 		}
 	}

@@ -42,7 +42,7 @@ namespace AssemblyCSharp
 	
 		private void SetInit(){
 			// Without a session the user_likes permission is requested first. The login callback
-			// then runs the same likes query.
+			// then runs the same likes query once the player is signed in.
 			if(FB.IsLoggedIn){
 				FB.API("/me/likes/YOUR_FACEBOOK_PAGE_ID", Facebook.HttpMethod.GET, QueryResult);
 			}else{
@@ -56,17 +56,18 @@ namespace AssemblyCSharp
 		}
 
 		private void LoginCallback(FBResult result){
-			FB.API("/me/likes/YOUR_FACEBOOK_PAGE_ID", Facebook.HttpMethod.GET, QueryResult);
+			if(FB.IsLoggedIn){
+				FB.API("/me/likes/YOUR_FACEBOOK_PAGE_ID", Facebook.HttpMethod.GET, QueryResult);
+			}
 		}
 	
 		private void QueryResult(FBResult result)
 		{
-		// On error the text is shown and the same query is sent again with this same callback.
+		// On error the text is shown and nothing is granted.
 		if (result.Error != null)
 		{
 
 			debugLabel.text = result.Error;
-			FB.API("/me/likes/YOUR_FACEBOOK_PAGE_ID", Facebook.HttpMethod.GET, QueryResult);
 			return;
 		}
 
