@@ -181,7 +181,6 @@ public class SDKAPiManager : MonoBehaviour
     private void GetBannersLink()
     {
         GetBannerRequest -= GetBannersLink;
-        nextBannerIndex = 0;
         bannersURLs.Clear();
         foreach (var config in manager.appConfig.banners)
         {
