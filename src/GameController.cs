@@ -917,42 +917,42 @@ public class GameController : MonoBehaviour
 			if (firstSelectedCircle.circleColor == checkCircle.circleColor && CheckNeedConnect(checkCircle) && !checkCircle.CheckConnection(lastSelectedCircle))
 			{
 				//Connect the line
-				float origVertex = 0.0f;
-				float origtVertex = 0.0f;
-				float destVertex = 0.0f;
-				float destwVertex = 0.0f;
+				float originX = 0.0f;
+				float originY = 0.0f;
+				float destinationX = 0.0f;
+				float destinationY = 0.0f;
 
 				if (firstSelectedCircle.column > checkCircle.column)
 				{
-					origVertex = lastSelectedCircle.transform.position.x;
-					destVertex = col.gameObject.transform.position.x;
+					originX = lastSelectedCircle.transform.position.x;
+					destinationX = col.gameObject.transform.position.x;
 
-					origtVertex = lastSelectedCircle.transform.position.y;
-					destwVertex = lastSelectedCircle.transform.position.y;
+					originY = lastSelectedCircle.transform.position.y;
+					destinationY = lastSelectedCircle.transform.position.y;
 				}
 				else if (firstSelectedCircle.column < checkCircle.column)
 				{
-					origVertex = lastSelectedCircle.transform.position.x;
-					destVertex = col.gameObject.transform.position.x;
+					originX = lastSelectedCircle.transform.position.x;
+					destinationX = col.gameObject.transform.position.x;
 
-					origtVertex = lastSelectedCircle.transform.position.y;
-					destwVertex = origtVertex;
+					originY = lastSelectedCircle.transform.position.y;
+					destinationY = originY;
 				}
 				else if (firstSelectedCircle.row > checkCircle.row)
 				{
-					origVertex = lastSelectedCircle.transform.position.x;
-					destVertex = origVertex;
+					originX = lastSelectedCircle.transform.position.x;
+					destinationX = originX;
 
-					origtVertex = lastSelectedCircle.transform.position.y;
-					destwVertex = col.gameObject.transform.position.y;
+					originY = lastSelectedCircle.transform.position.y;
+					destinationY = col.gameObject.transform.position.y;
 				}
 				else
 				{
-					origVertex = lastSelectedCircle.transform.position.x;
-					destVertex = origVertex;
+					originX = lastSelectedCircle.transform.position.x;
+					destinationX = originX;
 
-					origtVertex = lastSelectedCircle.transform.position.y;
-					destwVertex = col.gameObject.transform.position.y;
+					originY = lastSelectedCircle.transform.position.y;
+					destinationY = col.gameObject.transform.position.y;
 				}
             
 				if (firstSelectedCircle.Line == null)
@@ -970,9 +970,9 @@ public class GameController : MonoBehaviour
 					else
 						currentLine.sortingOrder = 1;
 
-					currentLine.SetPosition(0, new Vector3(origVertex, origtVertex, 0f));
+					currentLine.SetPosition(0, new Vector3(originX, originY, 0f));
 					currentLine.material = Resources.Load("Materials/" + firstSelectedCircle.circleColor.ToString(), typeof(Material)) as Material;
-					currentLine.SetPosition(1, new Vector3(destVertex, destwVertex, 0f));
+					currentLine.SetPosition(1, new Vector3(destinationX, destinationY, 0f));
 
 					firstSelectedCircle.Line = newLine;
 					newLine.transform.SetParent(lineContainer.transform, false);
@@ -1091,30 +1091,30 @@ public class GameController : MonoBehaviour
 
 			int completedLevel = PlayerPrefs.GetInt("LevelCompleteIndex", 0);
 
-			int temp = selectedLevel + 1;
-			SubmitAchievement(temp);
-			IncreaseBombCount(temp);
+			int levelNumber = selectedLevel + 1;
+			SubmitAchievement(levelNumber);
+			IncreaseBombCount(levelNumber);
 
-			if (temp == 150)
+			if (levelNumber == 150)
 			{
-				LevelCompleteScript gameFinshed = levelFinishView.GetComponent<LevelCompleteScript>();
-				gameFinshed.gameState = GameState.GameFinished;
+				LevelCompleteScript gameFinished = levelFinishView.GetComponent<LevelCompleteScript>();
+				gameFinished.gameState = GameState.GameFinished;
 
-				gameFinshed.ShowAd += CheckNeedShowAd;
-				gameFinshed.LoadView(finishLocation, temp);
+				gameFinished.ShowAd += CheckNeedShowAd;
+				gameFinished.LoadView(finishLocation, levelNumber);
 			}
 			else
 			{
-				if (temp > completedLevel)
+				if (levelNumber > completedLevel)
 				{
-					PlayerPrefs.SetInt("LevelCompleteIndex", temp);
+					PlayerPrefs.SetInt("LevelCompleteIndex", levelNumber);
 					PlayerPrefs.Save();
 				}
 
 				levelCompleteScript.gameState = GameState.LevelComplete;
 
 				levelCompleteScript.ShowAd += CheckNeedShowAd;
-				levelCompleteScript.LoadView(completeLocation, temp);
+				levelCompleteScript.LoadView(completeLocation, levelNumber);
 			}
 		}
 		else if (int.Parse(movesCount.text) == 0)
