@@ -165,7 +165,7 @@ public class GameController : MonoBehaviour
             }
         }
 		
-		StartCoroutine(ShowBottomAdMobe());
+		StartCoroutine(ShowBottomAdMob());
 	}
 
 	void OnApplicationFocus(bool focusStatus)
@@ -1149,20 +1149,20 @@ public class GameController : MonoBehaviour
 		{
 			AdmobAd.Instance().HideBannerAd();
 
-			SDKAPiManager.manager.ShowAdMob += ShowAdMobe;
+			SDKAPiManager.manager.ShowAdMob += ShowAdMob;
 			StartCoroutine(SDKAPiManager.manager.ShowNextAd());
 		}
 	}
 
-	private void ShowAdMobe()
+	private void ShowAdMob()
 	{
 		
-		SDKAPiManager.manager.ShowAdMob -= ShowAdMobe;
+		SDKAPiManager.manager.ShowAdMob -= ShowAdMob;
 		AdmobAd.Instance().LoadInterstitialAd();
 		AdmobAd.Instance().ShowBannerAd();
 	}
 
-	private IEnumerator ShowBottomAdMobe()
+	private IEnumerator ShowBottomAdMob()
     {
 		yield return new WaitForSeconds(0.5f);
 		AdmobAd.Instance().LoadBannerAd(AdmobAd.BannerAdType.BANNER, AdmobAd.AdLayout.BOTTOM);
