@@ -242,7 +242,7 @@ public class DailyBonusScript : MonoBehaviour
 
 public static class Extension
 {
-    public static void DisableColiderRecursively(this Transform trans, bool disable, bool disableBomb = true)
+    public static void DisableColliderRecursively(this Transform trans, bool disable, bool disableBomb = true)
     {
         if ((trans.gameObject).collider != null && (trans.gameObject).tag != "BombButton" || ((trans.gameObject).collider != null && (trans.gameObject).tag == "BombButton" && disableBomb))
         {
@@ -250,7 +250,7 @@ public static class Extension
         }
         foreach (Transform tran in trans)
         {
-            tran.DisableColiderRecursively(disable, disableBomb);
+            tran.DisableColliderRecursively(disable, disableBomb);
         }
     }
 

@@ -10,7 +10,7 @@ public class GameController : MonoBehaviour
 {
 	#region Common Variables
 
-	public delegate void tutorialCloseHandler(bool enableBackgroundButtons, bool disabelBomb = true);
+	public delegate void tutorialCloseHandler(bool enableBackgroundButtons, bool disableBomb = true);
 	public event tutorialCloseHandler tutorialClose;
 
 	public delegate void loadTutorialHandler();
@@ -1031,10 +1031,10 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	public void DisableBackgroundButtons(bool disable, bool disabelBomb = true)
+	public void DisableBackgroundButtons(bool disable, bool disableBomb = true)
 	{
-		topButton.transform.DisableColiderRecursively(disable);
-		bottomButton.transform.DisableColiderRecursively(disable, disabelBomb);
+		topButton.transform.DisableColliderRecursively(disable);
+		bottomButton.transform.DisableColliderRecursively(disable, disableBomb);
 	}
 
 	#endregion
