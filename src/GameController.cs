@@ -440,8 +440,8 @@ public class GameController : MonoBehaviour
 	{
 		DisableBackgroundButtons(true);
 
-		int wrongIndex = GetSpecificRandomValue(1, 1);
-		int commonIndex = GetSpecificRandomValue(wrongIndex, 1);
+		int wrongIndex = GetSpecificRandomValue((int)CircleColor.Green, (int)CircleColor.Green);
+		int commonIndex = GetSpecificRandomValue(wrongIndex, (int)CircleColor.Green);
 
 		circlesMatrix[0, 2].GetComponent<CircleScript>().circleColor = (CircleColor)commonIndex;
 		circlesMatrix[0, 3].GetComponent<CircleScript>().circleColor = CircleColor.Green;
@@ -456,11 +456,11 @@ public class GameController : MonoBehaviour
 
 			CircleScript col1 = circlesMatrix[i, 1].GetComponent<CircleScript>();
 			if (col1.circleColor == CircleColor.Green || circlesMatrix[i - 1, 1].GetComponent<CircleScript>().circleColor == col1.circleColor)
-				col1.circleColor = (CircleColor)GetSpecificRandomValue(1, wrongIndex);
+				col1.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Green, wrongIndex);
 
 			CircleScript col3 = circlesMatrix[i, 3].GetComponent<CircleScript>();
 			if (col3.circleColor == CircleColor.Green || circlesMatrix[i - 1, 3].GetComponent<CircleScript>().circleColor == col3.circleColor)
-				col3.circleColor = (CircleColor)GetSpecificRandomValue(1, wrongIndex);
+				col3.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Green, wrongIndex);
 		}
 
 		//Bottom 
@@ -471,7 +471,7 @@ public class GameController : MonoBehaviour
 			
 			CircleScript topCircle = circlesMatrix[4, i].GetComponent<CircleScript>();
 			if ((int)topCircle.circleColor == wrongIndex)
-				topCircle.circleColor = (CircleColor)GetSpecificRandomValue(1, wrongIndex);
+				topCircle.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Green, wrongIndex);
 		}
 
 		circlesMatrix[5, 4].GetComponent<CircleScript>().circleColor = CircleColor.Green;
@@ -495,12 +495,12 @@ public class GameController : MonoBehaviour
 
 	public void OverRideLevelFiveStepOne()
 	{
-		circlesMatrix[0, 0].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
-		circlesMatrix[0, 1].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[0, 0].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
+		circlesMatrix[0, 1].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 		circlesMatrix[1, 0].GetComponent<CircleScript>().circleColor = CircleColor.Yellow;
 		circlesMatrix[1, 1].GetComponent<CircleScript>().circleColor = CircleColor.Yellow;
-		circlesMatrix[1, 2].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[1, 2].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 		for (int i = 2; i <= 3; i++)
 		{
@@ -508,21 +508,21 @@ public class GameController : MonoBehaviour
 
 			CircleScript circleLeft = circlesMatrix[i, 0].GetComponent<CircleScript>();
 			if (circleLeft.circleColor == CircleColor.Yellow || circlesMatrix[i - 1, 0].GetComponent<CircleScript>().circleColor == circleLeft.circleColor)
-				circleLeft.circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+				circleLeft.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 			CircleScript circleRight = circlesMatrix[i, 2].GetComponent<CircleScript>();
 			if (circleRight.circleColor == CircleColor.Yellow || circlesMatrix[i - 1, 2].GetComponent<CircleScript>().circleColor == circleRight.circleColor)
-				circleRight.circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+				circleRight.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 		}
 
-		circlesMatrix[4, 1].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[4, 1].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 		circlesMatrix[3, 2].GetComponent<CircleScript>().circleColor = CircleColor.Yellow;
-		circlesMatrix[3, 3].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[3, 3].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
-		circlesMatrix[4, 2].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[4, 2].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
-		circlesMatrix[0, 4].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[0, 4].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 		for (int i = 1; i <= 3; i++)
 		{
@@ -530,18 +530,18 @@ public class GameController : MonoBehaviour
 
 			CircleScript circleLeft = circlesMatrix[i, 3].GetComponent<CircleScript>();
 			if (circleLeft.circleColor == CircleColor.Yellow || circlesMatrix[i - 1, 3].GetComponent<CircleScript>().circleColor == circleLeft.circleColor)
-				circleLeft.circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+				circleLeft.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 			CircleScript circleRight = circlesMatrix[i, 5].GetComponent<CircleScript>();
 			if (circleRight.circleColor == CircleColor.Yellow || circlesMatrix[i - 1, 5].GetComponent<CircleScript>().circleColor == circleRight.circleColor)
-				circleRight.circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+				circleRight.circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 		}
 
-		circlesMatrix[4, 4].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[4, 4].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 
 		circlesMatrix[2, 3].GetComponent<CircleScript>().circleColor = CircleColor.Yellow;
 
-		circlesMatrix[4, 3].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue(4, 4);
+		circlesMatrix[4, 3].GetComponent<CircleScript>().circleColor = (CircleColor)GetSpecificRandomValue((int)CircleColor.Yellow, (int)CircleColor.Yellow);
 	}
 
 	public void OverRideLevelFiveStepTwo()
@@ -802,17 +802,17 @@ public class GameController : MonoBehaviour
 
 	private int GetSpecificRandomValue(int firstSkip, int secondSkip)
 	{
-		int index = UnityEngine.Random.Range(0, 5);
+		int index = UnityEngine.Random.Range(0, Fields.CircleTotalCount);
 
 		while (index == firstSkip || index == secondSkip)
-			index = UnityEngine.Random.Range(0, 5);
+			index = UnityEngine.Random.Range(0, Fields.CircleTotalCount);
 
 		return index;
 	}
 
 	private GameObject GetRandomCircle()
 	{
-		int index = UnityEngine.Random.Range(0, 5);
+		int index = UnityEngine.Random.Range(0, Fields.CircleTotalCount);
 		GameObject randomCircle = Instantiate(circle, Vector3.zero, Quaternion.identity) as GameObject;
 		randomCircle.transform.localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
 		
