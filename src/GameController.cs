@@ -1139,13 +1139,7 @@ public class GameController : MonoBehaviour
 		levelComplete.ShowAd -= CheckNeedShowAd;
 		levelFinish.ShowAd -= CheckNeedShowAd;
 
-		int failedPassCount = PlayerPrefs.GetInt("FailedPassCount");
-
-		bool showAdV2 = false;
 		if (levelIndex > 10)
-			showAdV2 = true;
-
-		if (showAdV2)
 		{
 			AdmobAd.Instance().HideBannerAd();
 

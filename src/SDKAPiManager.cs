@@ -76,7 +76,7 @@ public class SDKAPiManager : MonoBehaviour
 
                     // creating AdsView game objecrt
                     GameObject adsView = new GameObject("AdsView");
-                    var adsSprite = adsView.AddComponent<SpriteRenderer>();
+                    adsView.AddComponent<SpriteRenderer>();
                     var adsScript = adsView.AddComponent<AdSpriteScript>();
                     adsScript.adsCamera = adsCamera;
                     adsView.transform.localPosition = new Vector3(0, 0, 1);
@@ -277,7 +277,7 @@ public class SDKAPiManager : MonoBehaviour
             {
                 manager.ShowAdMob();
 
-                nextAdIndex++; ;
+                nextAdIndex++;
                 PlayerPrefs.SetInt(nextAdIndexKey, nextAdIndex);
                 PlayerPrefs.Save();
             }
@@ -293,7 +293,7 @@ public class SDKAPiManager : MonoBehaviour
                 string sName = sPath + imgPath + ".png";
                 if (!IsInsideFolder(sPath, sName) || !File.Exists(sName))
                 {
-                    nextAdIndex++; ;
+                    nextAdIndex++;
                     PlayerPrefs.SetInt(nextAdIndexKey, nextAdIndex);
                     PlayerPrefs.Save();
                     manager.ShowAdMob();
@@ -302,9 +302,8 @@ public class SDKAPiManager : MonoBehaviour
 
 
                 var adsCamera = adsContainer.GetComponent<Camera>();
-                Texture2D tex = null;
                 byte[] fileData = File.ReadAllBytes(sName);
-                tex = new Texture2D(2, 2);
+                Texture2D tex = new Texture2D(2, 2);
                 tex.LoadImage(fileData);
 
                 SpriteRenderer adsSprite = manager.currentSprite.GetComponent<SpriteRenderer>();

@@ -30,10 +30,8 @@ public class StartSceneScript : MonoBehaviour
 				PlayerPrefs.SetInt ("DailyBonusDay", 0);
 				PlayerPrefs.Save ();
 			
-				System.DateTime currentDate = System.DateTime.UtcNow;
-				long temp = currentDate.Ticks;
 				// PlayerPrefs has no long type, so the UTC ticks are stored as a string.
-				PlayerPrefs.SetString ("LastDayOpened", temp.ToString ());
+				PlayerPrefs.SetString ("LastDayOpened", System.DateTime.UtcNow.Ticks.ToString ());
 				PlayerPrefs.Save ();
 			
 				PlayerPrefs.SetInt ("ExpiredDayCount", -1);
