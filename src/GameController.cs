@@ -1131,7 +1131,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	private void CheckNeedShowAd(int levelIndex)
+	private void CheckNeedShowAd(int levelNumber)
 	{
 		LevelCompleteScript levelFinish = levelFinishView.GetComponent<LevelCompleteScript>();
 		LevelCompleteScript levelComplete = levelCompleteView.GetComponent<LevelCompleteScript>();
@@ -1139,7 +1139,7 @@ public class GameController : MonoBehaviour
 		levelComplete.ShowAd -= CheckNeedShowAd;
 		levelFinish.ShowAd -= CheckNeedShowAd;
 
-		if (levelIndex > 10)
+		if (levelNumber > 10)
 		{
 			AdmobAd.Instance().HideBannerAd();
 

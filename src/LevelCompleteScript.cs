@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class LevelCompleteScript : MonoBehaviour {
 	
-	public delegate void ShowAdHandler(int levelIndex);
+	public delegate void ShowAdHandler(int levelNumber);
 	public event ShowAdHandler ShowAd;
 	
 	public GameState gameState;
