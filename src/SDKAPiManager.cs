@@ -10,7 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 public class SDKAPiManager : MonoBehaviour
 {
-    /// URL for chekcing new version of app configs
+    /// URL for checking new version of app configs
     public string domainWebServiceUrl = "http://staging.adservice.example/api/Values";
     public string checkForUpdateUrl = "/CheckForUpdateFormPost";
     public string getConfigUrl = "/GetConfigByApplicationIdFormPost";
@@ -32,7 +32,7 @@ public class SDKAPiManager : MonoBehaviour
     /// a list that contain banners path on the web
     public IList<string> bannersURLs;
 
-    /// indicat the orientation of current app
+    /// indicates the orientation of current app
     public Orientation orientation;
 
     public event AdmobHandler ShowAdMob;
@@ -42,7 +42,7 @@ public class SDKAPiManager : MonoBehaviour
     private event GetBannerHandler GetBannerRequest;
 
     private GameObject currentSprite;
-    private GameObject closeIcone;
+    private GameObject closeIcon;
 
     private int nextAdIndex = 0;
 
@@ -74,7 +74,7 @@ public class SDKAPiManager : MonoBehaviour
                     adsCamera.nearClipPlane = 0;
                     adsCamera.farClipPlane = 0.5f;
 
-                    // creating AdsView game objecrt
+                    // creating AdsView game object
                     GameObject adsView = new GameObject("AdsView");
                     adsView.AddComponent<SpriteRenderer>();
                     var adsScript = adsView.AddComponent<AdSpriteScript>();
@@ -102,7 +102,7 @@ public class SDKAPiManager : MonoBehaviour
                     }
 
                     manager.currentSprite = adsView;
-                    manager.closeIcone = closeIcon;
+                    manager.closeIcon = closeIcon;
                     adsView.transform.SetParent(adsCamera.transform);
                     closeIcon.transform.SetParent(adsCamera.transform);
                 }
@@ -288,10 +288,10 @@ public class SDKAPiManager : MonoBehaviour
                 var adsScript = currentSprite.GetComponent<AdSpriteScript>();
                 adsScript.UrlSchema = manager.appConfig.banners[nextAdIndex].UrlSchema;
 
-                string sPath = Application.persistentDataPath + "/AdsBanner/";
-                string imgPath = manager.appConfig.banners[nextAdIndex].BannerName;
-                string sName = sPath + imgPath + ".png";
-                if (!IsInsideFolder(sPath, sName) || !File.Exists(sName))
+                string bannerFolder = Application.persistentDataPath + "/AdsBanner/";
+                string bannerName = manager.appConfig.banners[nextAdIndex].BannerName;
+                string bannerPath = bannerFolder + bannerName + ".png";
+                if (!IsInsideFolder(bannerFolder, bannerPath) || !File.Exists(bannerPath))
                 {
                     nextAdIndex++;
                     PlayerPrefs.SetInt(nextAdIndexKey, nextAdIndex);
@@ -302,7 +302,7 @@ public class SDKAPiManager : MonoBehaviour
 
 
                 var adsCamera = adsContainer.GetComponent<Camera>();
-                byte[] fileData = File.ReadAllBytes(sName);
+                byte[] fileData = File.ReadAllBytes(bannerPath);
                 Texture2D tex = new Texture2D(2, 2);
                 tex.LoadImage(fileData);
 
@@ -311,11 +311,11 @@ public class SDKAPiManager : MonoBehaviour
 
                 BoxCollider2D collider = manager.currentSprite.AddComponent<BoxCollider2D>();
 
-                SpriteRenderer closeSprite = manager.closeIcone.GetComponent<SpriteRenderer>();
+                SpriteRenderer closeSprite = manager.closeIcon.GetComponent<SpriteRenderer>();
                 collider.size = new Vector2(adsCamera.orthographicSize * 2 * adsCamera.aspect,
                                             adsCamera.orthographicSize * 2 - 2 * closeSprite.renderer.bounds.size.y);
 
-                closeIcone.transform.position = new Vector3(-(adsCamera.orthographicSize * adsCamera.aspect) + closeSprite.renderer.bounds.size.x / 2,
+                closeIcon.transform.position = new Vector3(-(adsCamera.orthographicSize * adsCamera.aspect) + closeSprite.renderer.bounds.size.x / 2,
                                                             adsCamera.orthographicSize - closeSprite.renderer.bounds.size.y / 2, 1);
 
                 nextAdIndex++;
@@ -389,10 +389,10 @@ public class SDKAPiManager : MonoBehaviour
         }
     }
 
-    private void CheckUpdateResponse(System.Object sender)
+    private void CheckUpdateResponse(System.Object response)
     {
         HttpResponse -= CheckUpdateResponse;
-        var result = (bool)sender;
+        var result = (bool)response;
         if (result)
         {
             GetConfigByAppID();
@@ -403,15 +403,15 @@ public class SDKAPiManager : MonoBehaviour
         }
     }
 
-    private void GetBannerResponse(System.Object sender)
+    private void GetBannerResponse(System.Object response)
     {
         HttpResponse -= GetBannerResponse;
-        var texture = (Texture2D)sender;
+        var texture = (Texture2D)response;
 
-        string sPath = Application.persistentDataPath + "/AdsBanner/";
+        string bannerFolder = Application.persistentDataPath + "/AdsBanner/";
         var nativeBanner = manager.appConfig.banners.Where(x => x.AppType == (int)TypeOfApp.Native).ElementAt(nextBannerIndex);
-        string path = sPath + nativeBanner.BannerName + ".png";
-        if (IsInsideFolder(sPath, path))
+        string path = bannerFolder + nativeBanner.BannerName + ".png";
+        if (IsInsideFolder(bannerFolder, path))
         {
             manager.SaveImage(texture.EncodeToPNG(), path);
         }
@@ -421,10 +421,10 @@ public class SDKAPiManager : MonoBehaviour
         }
     }
 
-    private void GetBannerLinkResponse(System.Object sender)
+    private void GetBannerLinkResponse(System.Object response)
     {
         HttpResponse -= GetBannerLinkResponse;
-        var banner = (Hashtable)sender;
+        var banner = (Hashtable)response;
         foreach (DictionaryEntry item in banner)
         {
             switch (item.Key.ToString())
@@ -444,10 +444,10 @@ public class SDKAPiManager : MonoBehaviour
         }
     }
 
-    private void GetConfigResponse(System.Object sender)
+    private void GetConfigResponse(System.Object response)
     {
         HttpResponse -= GetConfigResponse;
-        var config = (Hashtable)sender;
+        var config = (Hashtable)response;
         if (config == null)
             return;
 
@@ -462,8 +462,8 @@ public class SDKAPiManager : MonoBehaviour
                     appConfig.ConfigVersion = float.Parse(item.Value.ToString());
                     break;
                 case "banners":
-                    var baners = (ArrayList)item.Value;
-                    foreach (var banner in baners)
+                    var banners = (ArrayList)item.Value;
+                    foreach (var banner in banners)
                     {
                         var currentBanner = (Hashtable)banner;
                         var bannerInfo = new BannerInfo();
@@ -518,11 +518,11 @@ public class SDKAPiManager : MonoBehaviour
         }
     }
 
-    private void OnHttpResponse(System.Object sender)
+    private void OnHttpResponse(System.Object response)
     {
         if (HttpResponse != null)
         {
-            HttpResponse(sender);
+            HttpResponse(response);
         }
     }
 
@@ -530,13 +530,13 @@ public class SDKAPiManager : MonoBehaviour
     private void HttpRequestHelper(Hashtable formBody, string url, HttpResponseHandler callback, int bannerIndex = 0)
     {
         var form = new WWWForm();
-        var _headers = form.headers;
-        _headers["Content-Type"] = "application/json";
+        var headers = form.headers;
+        headers["Content-Type"] = "application/json";
 
         string jsonString = JSON.JsonEncode(formBody);
 
         byte[] body = Encoding.UTF8.GetBytes(jsonString);
-        WWW www = new WWW(url, body, _headers);
+        WWW www = new WWW(url, body, headers);
 
 
         StartCoroutine(GetServiceResponse(www, callback, true, bannerIndex));
@@ -570,26 +570,26 @@ public class SDKAPiManager : MonoBehaviour
 
     private int CalculateFactor()
     {
-        var adsCanvas = adsContainer.GetComponent<Camera>();
-        if (adsCanvas.aspect > 1)//landscape mode
+        var adsCamera = adsContainer.GetComponent<Camera>();
+        if (adsCamera.aspect > 1)//landscape mode
         {
-            if (adsCanvas.aspect >= 1.7) // 1.7777777777
+            if (adsCamera.aspect >= 1.7) // 1.7777777777
             {
                 return (int)ImageFactor.FourFive;
             }
-            else if (adsCanvas.aspect >= 1.65) // 1.68
+            else if (adsCamera.aspect >= 1.65) // 1.68
             {
                 return (int)ImageFactor.TowFive;
             }
-            else if (adsCanvas.aspect >= 1.6) // 1.6
+            else if (adsCamera.aspect >= 1.6) // 1.6
             {
                 return (int)ImageFactor.FourThree;
             }
-            else if (adsCanvas.aspect >= 1.5) // 1.5
+            else if (adsCamera.aspect >= 1.5) // 1.5
             {
                 return (int)ImageFactor.OneOne;
             }
-            else if (adsCanvas.aspect >= 1.33) // 1.33
+            else if (adsCamera.aspect >= 1.33) // 1.33
             {
                 return (int)ImageFactor.OneTwo;
             }
@@ -600,23 +600,23 @@ public class SDKAPiManager : MonoBehaviour
         }
         else // portrait mode
         {
-            if (adsCanvas.aspect >= 0.74) // 0.7511333103287497
+            if (adsCamera.aspect >= 0.74) // 0.7511333103287497
             {
                 return (int)ImageFactor.OneTwo;
             }
-            else if (adsCanvas.aspect >= 0.66) // 0.66
+            else if (adsCamera.aspect >= 0.66) // 0.66
             {
                 return (int)ImageFactor.OneOne;
             }
-            else if (adsCanvas.aspect >= 0.62) // 0.6200000000
+            else if (adsCamera.aspect >= 0.62) // 0.6200000000
             {
                 return (int)ImageFactor.FourThree;
             }
-            else if (adsCanvas.aspect >= 0.6) // 0.6
+            else if (adsCamera.aspect >= 0.6) // 0.6
             {
                 return (int)ImageFactor.TowFive;
             }
-            else if (adsCanvas.aspect >= 0.56) // 0.56
+            else if (adsCamera.aspect >= 0.56) // 0.56
             {
                 return (int)ImageFactor.FourFive;
             }
@@ -628,7 +628,7 @@ public class SDKAPiManager : MonoBehaviour
     public delegate void AdmobHandler();
 
     private delegate void GetBannerHandler();
-    private delegate void HttpResponseHandler(System.Object sender);
+    private delegate void HttpResponseHandler(System.Object response);
 
     static object lockObject = new object();
 }
