@@ -72,14 +72,14 @@ namespace AssemblyCSharp
 		}
 
 		debugLabel.text = result.Text;
-		var partialAcceptedPerms = Facebook.MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
+		var reply = Facebook.MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
 		object data;
-		if (partialAcceptedPerms.TryGetValue("data", out data))
+		if (reply.TryGetValue("data", out data))
 		{
-			var permList = (List<object>) data;
+			var likedPages = (List<object>) data;
 			// An empty list means the page is not liked. A GoneToPage of 2 becomes 3 without
 			// reopening the page. Any other value is set to 1 and the page is opened.
-			if (permList.Count == 0)
+			if (likedPages.Count == 0)
 			{
 				if (PlayerPrefs.GetInt("GoneToPage",0) == 2) {
 					PlayerPrefs.SetInt("GoneToPage",3);
@@ -134,10 +134,10 @@ namespace AssemblyCSharp
 			if(e.method == VkApiMethods.groups_isMember){
 				// The body is parsed as ResponseResult only when it carries no error code.
 				if(!string.IsNullOrEmpty(VkApi.currentToken.user_id) && !doesResponseContainError(e.response)){
-					JsonReader jr = new JsonReader();
+					JsonReader reader = new JsonReader();
 					 
-					ResponseResult resu = jr.Read<ResponseResult>(e.response );
-					if( resu.response == 1){
+					ResponseResult membership = reader.Read<ResponseResult>(e.response );
+					if( membership.response == 1){
 
 						// A VK membership is stored under the same FacebookLiked key, so LikeUs
 						// treats both networks alike.
@@ -208,11 +208,11 @@ namespace AssemblyCSharp
 	/// True only when the reply has an error object with a non-empty error_code.
 	/// </summary>
 	private bool doesResponseContainError(string resp){
-			JsonReader jr = new JsonReader();
+			JsonReader reader = new JsonReader();
 			
-			ErrorContainer errCo = jr.Read<ErrorContainer>(resp );
+			ErrorContainer errorContainer = reader.Read<ErrorContainer>(resp );
 			
-			if(errCo.error != null && !string.IsNullOrEmpty(errCo.error.error_code)){
+			if(errorContainer.error != null && !string.IsNullOrEmpty(errorContainer.error.error_code)){
 			return true;
 
 			}
