@@ -44,7 +44,7 @@ public class DailyBonusScript : MonoBehaviour
 
     private void OnEnable()
     {
-        InitDaylBonusView();
+        InitDailyBonusView();
     }
 
     public void OnCloseView()
@@ -62,7 +62,7 @@ public class DailyBonusScript : MonoBehaviour
         gameController.OntutorialClose(false);
         gameController.gameOver = false;
         transparentView.SetActive(false);
-        (base.gameObject).SetActive(false);
+        gameObject.SetActive(false);
         IsOpened = false;
     }
 
@@ -80,7 +80,7 @@ public class DailyBonusScript : MonoBehaviour
         gameController.gameOver = true;
         bombScript.StopScaling();
         transparentView.SetActive(true);
-        (base.gameObject).SetActive(true);
+        gameObject.SetActive(true);
         gameController.tutorialClose += gameController.DisableBackgroundButtons;
         gameController.OntutorialClose(true);
         IsOpened = true;
@@ -128,7 +128,7 @@ public class DailyBonusScript : MonoBehaviour
         return dailyBonusDayCount;
     }
 
-    private void InitDaylBonusView()
+    private void InitDailyBonusView()
     {
         if (PlayerPrefs.HasKey("FacebookLiked") || Application.systemLanguage != SystemLanguage.Russian)
         {
@@ -173,47 +173,47 @@ public class DailyBonusScript : MonoBehaviour
     private void MakeExpired(GameObject day, GameObject dayCount, GameObject expiredText, GameObject multiplyText, GameObject bombButton)
     {
         UITexture texture = day.GetComponent<UITexture>();
-        (texture).enabled = false;
-        UITexture childTexture = (texture.transform.GetChild(0)).GetComponent<UITexture>();
-        (childTexture).enabled = true;
-        (dayCount).SetActive(false);
-        (multiplyText).SetActive(false);
-        (bombButton).SetActive(false);
-        (expiredText).SetActive(true);
-        (day.transform).collider.enabled = false;
+        texture.enabled = false;
+        UITexture childTexture = texture.transform.GetChild(0).GetComponent<UITexture>();
+        childTexture.enabled = true;
+        dayCount.SetActive(false);
+        multiplyText.SetActive(false);
+        bombButton.SetActive(false);
+        expiredText.SetActive(true);
+        day.transform.collider.enabled = false;
     }
 
     private void DisableUpComingDay(GameObject day, GameObject dayCount, GameObject multiplyText, GameObject bombButton, GameObject expiredText)
     {
-        (day.transform).collider.enabled = false;
+        day.transform.collider.enabled = false;
         UITexture texture = day.GetComponent<UITexture>();
-        (texture).enabled = true;
-        UITexture childTexture = (texture.transform.GetChild(0)).GetComponent<UITexture>();
-        (childTexture).enabled = false;
-        (texture).color = Color.grey;
+        texture.enabled = true;
+        UITexture childTexture = texture.transform.GetChild(0).GetComponent<UITexture>();
+        childTexture.enabled = false;
+        texture.color = Color.grey;
         dayCount.GetComponent<UILabel>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
         multiplyText.GetComponent<UILabel>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
         multiplyText.transform.GetChild(0).GetComponent<UILabel>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
-        (bombButton).SetActive(true);
-        (expiredText).SetActive(false);
-        (dayCount).SetActive(true);
-        (multiplyText).SetActive(true);
+        bombButton.SetActive(true);
+        expiredText.SetActive(false);
+        dayCount.SetActive(true);
+        multiplyText.SetActive(true);
         bombButton.GetComponent<UITexture>().color = new Color(100f / 255f, 100f / 255f, 100f / 255f);
     }
 
     private void EnableActiveDay(GameObject day, GameObject dayCount, GameObject multiplyText, GameObject expiredText, GameObject bombButton)
     {
-        (day.transform).collider.enabled = true;
+        day.transform.collider.enabled = true;
         UITexture texture = day.GetComponent<UITexture>();
-        (texture).enabled = true;
-        UITexture childTexture = (texture.transform.GetChild(0)).GetComponent<UITexture>();
-        (childTexture).enabled = false;
-        (multiplyText).SetActive(true);
-        (expiredText).SetActive(false);
-        (texture).color = new Color(1f, 1f, 1f);
-        (bombButton).SetActive(true);
+        texture.enabled = true;
+        UITexture childTexture = texture.transform.GetChild(0).GetComponent<UITexture>();
+        childTexture.enabled = false;
+        multiplyText.SetActive(true);
+        expiredText.SetActive(false);
+        texture.color = new Color(1f, 1f, 1f);
+        bombButton.SetActive(true);
         bombButton.GetComponent<UITexture>().color = new Color(1f, 1f, 1f);
-        (dayCount).SetActive(true);
+        dayCount.SetActive(true);
         dayCount.GetComponent<UILabel>().color = new Color(1f, 1f, 1f);
         multiplyText.GetComponent<UILabel>().color = new Color(1f, 1f, 1f);
         multiplyText.transform.GetChild(0).GetComponent<UILabel>().color = new Color(1f, 1f, 1f);
@@ -222,7 +222,7 @@ public class DailyBonusScript : MonoBehaviour
     public void DayButtonClick()
     {
         MusicManager.instance.PlayButtonSound();
-        (infoIcon).SetActive(false);
+        infoIcon.SetActive(false);
         bombScript.FireChangeBombCount += bombScript.ChangeBombCount;
         bombScript.OnFireChangeBombCount(dailyBonusDayCount + 1);
         lastDayOpened = DateTime.UtcNow.Ticks;
@@ -230,7 +230,7 @@ public class DailyBonusScript : MonoBehaviour
         PlayerPrefs.Save();
         PlayerPrefs.SetInt("DailyBonusDay", dailyBonusDayCount);
         PlayerPrefs.Save();
-        InitDaylBonusView();
+        InitDailyBonusView();
     }
 
     public void SocialButtonClick()
@@ -242,15 +242,15 @@ public class DailyBonusScript : MonoBehaviour
 
 public static class Extension
 {
-    public static void DisableColliderRecursively(this Transform trans, bool disable, bool disableBomb = true)
+    public static void DisableColliderRecursively(this Transform transform, bool disable, bool disableBomb = true)
     {
-        if ((trans.gameObject).collider != null && (trans.gameObject).tag != "BombButton" || ((trans.gameObject).collider != null && (trans.gameObject).tag == "BombButton" && disableBomb))
+        if (transform.gameObject.collider != null && transform.gameObject.tag != "BombButton" || (transform.gameObject.collider != null && transform.gameObject.tag == "BombButton" && disableBomb))
         {
-            (trans.gameObject).collider.enabled = !disable;
+            transform.gameObject.collider.enabled = !disable;
         }
-        foreach (Transform tran in trans)
+        foreach (Transform child in transform)
         {
-            tran.DisableColliderRecursively(disable, disableBomb);
+            child.DisableColliderRecursively(disable, disableBomb);
         }
     }
 
@@ -258,7 +258,7 @@ public static class Extension
     {
         if (Application.systemLanguage == SystemLanguage.Russian)
         {
-            (label).trueTypeFont = Resources.Load("Molot", typeof(Font)) as Font;
+            label.trueTypeFont = Resources.Load("Molot", typeof(Font)) as Font;
         }
     }
 }
