@@ -16,8 +16,8 @@ public class ScrollViewScript : MonoBehaviour
 	public GameObject previousButton;
 	public GameObject[] pageButtons;
 	private bool isFirstStep=true;
-	private float startDrafedX;
-	private float lastDragedX;
+	private float startDraggedX;
+	private float lastDraggedX;
 	private ScrollRect scroll;
 	private float targetH;
 	private bool isOpenState=false;
@@ -72,7 +72,7 @@ public class ScrollViewScript : MonoBehaviour
 		// the drag as a flick.
 		timer -= Time.deltaTime;
 		if(isFirstStep){
-			startDrafedX=scroll.horizontalNormalizedPosition;
+			startDraggedX=scroll.horizontalNormalizedPosition;
 		}
 	}
 	
@@ -109,11 +109,11 @@ public class ScrollViewScript : MonoBehaviour
 			return;
 
 		//reset image of last element
-		var texture = Resources.Load("graycircle", typeof(Sprite)) as Sprite;
+		var graySprite = Resources.Load("graycircle", typeof(Sprite)) as Sprite;
 		// The old dot is greyed before currentPageIndex changes, so this must stay ahead of the
 		// assignment.
-		Image img=   pageButtons[currentPageIndex].GetComponent<Image>();
-		img.sprite= texture;
+		Image previousImage=   pageButtons[currentPageIndex].GetComponent<Image>();
+		previousImage.sprite= graySprite;
 		
 		currentPageIndex = pageIndex;
 		if (scroll.horizontal && snapInH) {
@@ -131,12 +131,12 @@ public class ScrollViewScript : MonoBehaviour
 		
 		
 		// Kept as the reference point for the flick direction and distance tests in FindNearest.
-		lastDragedX = targetH;
+		lastDraggedX = targetH;
 		
 		//draw the pagebuttons as selected
-		var texture2 = Resources.Load("whitecircle", typeof(Sprite)) as Sprite;
-		Image img2=  pageButtons[currentPageIndex].GetComponent<Image>();
-		img2.sprite= texture2;
+		var whiteSprite = Resources.Load("whitecircle", typeof(Sprite)) as Sprite;
+		Image currentImage=  pageButtons[currentPageIndex].GetComponent<Image>();
+		currentImage.sprite= whiteSprite;
 	}
 
 	
@@ -148,11 +148,11 @@ public class ScrollViewScript : MonoBehaviour
 	private int FindNearest( float f, float[] array )
 	{
 		float distance = Mathf.Infinity;
-		float sensitivity = (lastDragedX< f ) ? 2f : .5f;
-		if(timer>0 && Mathf.Abs(lastDragedX - startDrafedX) >  stepSize/20){	
-			if(lastDragedX<f &&  (currentPageIndex+1) < points.Length ){
+		float sensitivity = (lastDraggedX< f ) ? 2f : .5f;
+		if(timer>0 && Mathf.Abs(lastDraggedX - startDraggedX) >  stepSize/20){	
+			if(lastDraggedX<f &&  (currentPageIndex+1) < points.Length ){
 				return currentPageIndex+1;
-			}else if (lastDragedX>f && (currentPageIndex-1)>=0){
+			}else if (lastDraggedX>f && (currentPageIndex-1)>=0){
 				return (currentPageIndex -1);
 			}
 
