@@ -45,7 +45,7 @@ public class TutorialController : MonoBehaviour
 	int levelIndex;
 	int secondTutorialIndex;
 	private float speed = 1.5f;
-	private float tempspeed = 1.5f;
+	private float baseSpeed = 1.5f;
 	bool forceShowMessage = false;
 	
 	
@@ -63,9 +63,9 @@ public class TutorialController : MonoBehaviour
 	void Update ()
 	{
 		
-		int value =PlayerPrefs.GetInt("TutorialOn",0);
+		int tutorialOn =PlayerPrefs.GetInt("TutorialOn",0);
 		// The slide-in runs only for TutorialOn 0, 5 or 6, unless forceShowMessage keeps it going.
-		if ((showTutorialMessage && (value == 0 || value == 5 ||value ==6)) || forceShowMessage)
+		if ((showTutorialMessage && (tutorialOn == 0 || tutorialOn == 5 ||tutorialOn ==6)) || forceShowMessage)
 		{
 			tutorialTopPanel.transform.localPosition = Vector3.Lerp(tutorialTopPanel.transform.localPosition,tutorialTopMessagePosition,Time.deltaTime * 10.0f);
 			
@@ -90,14 +90,14 @@ public class TutorialController : MonoBehaviour
 				endPosition = startPosition;
 				startPosition = tempVector;
 				showHand = true;
-				speed = (ended) ? tempspeed : 7.0f;
+				speed = (ended) ? baseSpeed : 7.0f;
 				ended = !ended;
 			}
 		}
 		if (levelIndex == 5 && showHand)
 		{
 			// Level 5 walks start → second → third → forth → end, then returns to start and loops.
-			// The speed rises from the set value to 2, 2.5 and 5, and resets to tempspeed at the
+			// The speed rises from the set value to 2, 2.5 and 5, and resets to baseSpeed at the
 			// end of each loop.
 			switch (secondTutorialIndex) {
 	
@@ -137,7 +137,7 @@ public class TutorialController : MonoBehaviour
 				{
 					secondTutorialIndex = 0;
 					showHand = true;
-					speed = tempspeed;
+					speed = baseSpeed;
 				}
 				break;
 			}
@@ -165,21 +165,21 @@ public class TutorialController : MonoBehaviour
 	}
 	
 	public void LoadLevelTutorialView (Vector3 startPosition,Vector3 endPosition,Badge badge, string message,float speed) {
-		int value =PlayerPrefs.GetInt("TutorialOn",0);
+		int tutorialOn =PlayerPrefs.GetInt("TutorialOn",0);
 		ended = false;
 		// Points are shifted by half the hand's rendered size, except for TutorialOn 5, which uses
 		// them as given.
-		if(value !=5 ){
+		if(tutorialOn !=5 ){
 		startPosition.x += hand.renderer.bounds.size.x / 2;
 		startPosition.y += hand.renderer.bounds.size.y / 2;
 		endPosition.x += hand.renderer.bounds.size.x / 2;
 		endPosition.y += hand.renderer.bounds.size.y / 2;
 		}
 		this.speed = speed;
-		tempspeed = speed;
+		baseSpeed = speed;
 		// TutorialOn 1, 2, 6 and 7 use the large bottom view; every other value uses the small
 		// one.
-		if(value == 1 || value ==2 || value==6 || value ==7)
+		if(tutorialOn == 1 || tutorialOn ==2 || tutorialOn==6 || tutorialOn ==7)
 		{
 		tutorialBottomView.SetActive(false);
 		tutorialBottomLargeView.SetActive(true);
@@ -194,7 +194,7 @@ public class TutorialController : MonoBehaviour
 		if(!this.gameObject.activeSelf) HideTutorial(true);
 		// Only TutorialOn 0 and 5 slide the message in. Other values show it in place behind the
 		// transparent view.
-		if(value ==0 || value == 5 ){//first tutorial
+		if(tutorialOn ==0 || tutorialOn == 5 ){//first tutorial
 			StartCoroutine(ShowMessage(badge,message,0,true));
 		}
 		else {
@@ -225,7 +225,7 @@ public class TutorialController : MonoBehaviour
 		this.forthPosition = forthPosition;
 		this.endPosition = endPosition;
 		speed = 4.0f;
-		tempspeed = speed;
+		baseSpeed = speed;
 		levelIndex = 5;
 		HideTutorial(true);
 
@@ -238,9 +238,9 @@ public class TutorialController : MonoBehaviour
 	/// A positive timer hides the tutorial after that many seconds and raises the close event. A
 	/// zero timer leaves it up until skipped.
 	/// </summary>
-	public IEnumerator ShowMessage(Badge messageColor,string message,float timer = 0,bool moveTopMesage = true,bool showHand = true,bool showSkipButton = true)
+	public IEnumerator ShowMessage(Badge messageColor,string message,float timer = 0,bool moveTopMessage = true,bool showHand = true,bool showSkipButton = true)
 	{
-		if (moveTopMesage)
+		if (moveTopMessage)
 		{
 			// The current spot is saved as the target, and the panel starts one badge width to its
 			// left so Update slides it back.
