@@ -3,7 +3,7 @@ using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
 
-// Job 12: the ad SDK against the ad service stand-in, and the AdMob banner.
+// The ad SDK against the ad service stand-in, and the AdMob banner.
 public class AdsTests
 {
 	static GameObject Ads

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 9: the daily bonus.
+// The daily bonus.
 public class DailyBonusTests
 {
 	static void MoveLastDayOpened(double days)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 2, 3 and the navigation of job 6: the start, the level menu and the way back.
+// The start, the level menu and the way back.
 public class LaunchAndMenuTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 and 13: achievements, and the Play Games test screen.
+// Achievements, and the Play Games test screen.
 public class PlayGamesTests
 {
 	static bool Logged(string line)

@@ -3,7 +3,7 @@ using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 to 7: playing a level, its end, the result buttons and the bomb.
+// Playing a level, its end, the result buttons and the bomb.
 public class PlayTests
 {
 	static Play Level(int level)

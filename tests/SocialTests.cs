@@ -3,7 +3,7 @@ using com.playGenesis.VkUnityPlugin;
 using UnityEngine;
 using Xunit;
 
-// Job 10: likes for bombs, through the VK and Facebook stand-ins.
+// Likes for bombs, through the VK and Facebook stand-ins.
 public class SocialTests
 {
 	static Play Russian()

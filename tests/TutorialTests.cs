@@ -2,7 +2,7 @@ using System.Linq;
 using AssemblyCSharp;
 using Xunit;
 
-// Job 8: the level 1 and level 5 tutorials.
+// The level 1 and level 5 tutorials.
 public class TutorialTests
 {
 	static CircleScript[] Cells(params int[] cells)
